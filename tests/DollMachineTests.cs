@@ -195,9 +195,9 @@ public class DollMachineTests
         Assert.Equal(1, m.clip.step);
     }
 
-    static GameObject Make(string name, params System.Type[] types)
+    static GameObject Make(string name)
     {
-        return new GameObject(name, types);
+        return new GameObject(name);
     }
 
     // Parts that code outside the first commit calls, each called as that caller would.
