@@ -64,7 +64,7 @@ public class AnimationPlayerController : MonoBehaviour
         if (selfChildIma != null)
         {
             selfChildIma.enabled = true;
-            StartCoroutine(PlayChildAni());
+            StartCoroutine("PlayChildAni");
         }
     }
 

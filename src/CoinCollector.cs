@@ -7,7 +7,7 @@ public class CoinCollector : MonoBehaviour
 {
     private int collectNum;
 
-    void Enable()
+    void OnEnable()
     {
         collectNum = 0;
     }

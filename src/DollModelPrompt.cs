@@ -45,7 +45,7 @@ public class DollModelPrompt : MonoBehaviour
         tempTask.GetComponent<TaskScript>().ShakeEachChild();
     }
 
-    private void OnDisabel()
+    private void OnDisable()
     {
         if(tempTask.activeInHierarchy)
         tempTask.SetActive(false);

@@ -13,6 +13,7 @@ public class GetCoinTip : MonoBehaviour
 	{
 		InputControllClip.Instance.audioPlayer.AudioPlay(25);
 		numText.text = "Congratulation !\n Get Bonus:" + num.ToString() + "coin";
+		StopAllCoroutines();
 		StartCoroutine(SetActiveFalse());
 	}
 
@@ -20,12 +21,13 @@ public class GetCoinTip : MonoBehaviour
 	public void SetText(string str)
 	{
 		numText.text = str;	
+		StopAllCoroutines();
 		StartCoroutine(SetActiveFalse());
 	}
 
 
 	/// <summary>
-	/// Each call starts its own timer, so an earlier call can hide a newer message early.
+	/// Each call restarts the timer, so the tip hides two seconds after the latest message.
 	/// </summary>
 	IEnumerator SetActiveFalse()
 	{

@@ -281,7 +281,7 @@ public class InputControllClip : MonoBehaviour
                 if (holdTime >= MAX_HOLD_TIME)
                 {
                     step = 0;
-                    StartCoroutine(WaitToJudge());
+                    StartCoroutine("WaitToJudge");
                 }
             }
 
@@ -452,6 +452,8 @@ public class InputControllClip : MonoBehaviour
             {
                 moveDistance = (tempSizeY - slingRectTrandform.sizeDelta.y) + (tempPosX - slingRectTrandform.localPosition.x);
                 yield return 0;
+                if (dollObj == null)
+                    yield break;
             }
 
             // Making the doll solid again lets it fall and collide after release.

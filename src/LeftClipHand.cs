@@ -41,9 +41,9 @@ public class LeftClipHand : MonoBehaviour {
 
         if (collider.CompareTag("doll"))
         {
-            // This jaw reports its doll to the rightDoll slot, and that setter counts a failure
+            // This jaw reports its doll to the leftDoll slot, and that setter counts a failure
             // when the two jaws touch different dolls.
-            InputControllClip.Instance.rightDoll = collider.gameObject;
+            InputControllClip.Instance.leftDoll = collider.gameObject;
             // Touching the held doll stops this jaw closing further.
             if (collider.gameObject == InputControllClip.Instance.dollObj)
             {
@@ -62,9 +62,9 @@ public class LeftClipHand : MonoBehaviour {
         if (collider.CompareTag("doll"))
         {
             // Assigns only on change, so the setter's failure check does not run every frame.
-            if (InputControllClip.Instance.rightDoll != collider.gameObject)
+            if (InputControllClip.Instance.leftDoll != collider.gameObject)
             {
-                InputControllClip.Instance.rightDoll = collider.gameObject;
+                InputControllClip.Instance.leftDoll = collider.gameObject;
             }
             if (collider.gameObject == InputControllClip.Instance.dollObj)
             {

@@ -136,9 +136,10 @@ namespace UnityEngine
             return Engine.Start(new Coroutine { owner = this, routine = routine });
         }
 
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            var routine = (IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, new[] { value });
+            var method = Engine.Method(GetType(), methodName);
+            var routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
             return Engine.Start(new Coroutine { owner = this, routine = routine, name = methodName });
         }
 
@@ -155,6 +156,11 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Engine.coroutines.Remove(routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.coroutines.RemoveAll(c => c.owner == this);
         }
     }
 

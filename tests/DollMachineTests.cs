@@ -44,6 +44,8 @@ public class DollMachineTests
         var rabbit = m.dolls.dollPosChild[2];
         GrabAt(m, 100);
 
+        // The left jaw reports the doll it touched in its own slot.
+        Assert.Same(rabbit, m.clip.leftDoll);
         Assert.Equal(new[] { "stopped", "idle", "stopped", "descending", "closing", "rising", "carrying to the box", "opening", "idle", "stopped", "idle" }, Said(m, "claw"));
         Assert.Equal(new[] { "10", "8" }, Said(m, "coins"));
         Assert.Equal(new[] { "0", "1" }, Said(m, "grabs"));
@@ -91,6 +93,16 @@ public class DollMachineTests
         Assert.Equal(new[] { "hidden" }, Said(m, "mark"));
         Assert.Equal(1, m.clip.holdTime);
         Assert.Equal(1, m.clip.step);
+
+        // Knocked off the claw after the roll, the doll is let go and the slip finds nothing to drop.
+        m.Do("right 2");
+        UnityEngine.Random.InitState(1);
+        m.Do("grab");
+        while (m.clip.step != 4) m.Frame();
+        m.Do("wait 0.1");
+        rabbit.transform.localPosition += new Vector3(300, 0, 0);
+        m.Do("wait 4");
+        Assert.Equal(2, m.clip.holdTime);
     }
 
     [Fact]
@@ -120,6 +132,17 @@ public class DollMachineTests
     public void TooFewCoinsEndTheGame()
     {
         var m = Play();
+        // The last grab stops the claw; StopJudge keeps it stopped until the box has taken the doll.
+        m.clip.MAX_HOLD_TIME = 1;
+        m.Do("right 2");
+        m.Do("grab");
+        while (m.clip.holdTime == 0 || m.clip.step != 0) m.Frame();
+        m.clip.StopJudge();
+        m.Do("wait 2.6");
+        Assert.Equal(0, m.clip.step);
+        m.Do("wait 0.5");
+        Assert.Equal(1, m.clip.step);
+
         m.data.coinNum = 1;
         m.Do("grab");
         m.Do("wait 2");
@@ -238,6 +261,8 @@ public class DollMachineTests
             a.childAni = Make("ChildAni");
             a.selfSprGroup = new[] { new Sprite(), new Sprite() };
         }
+        cat.selfChildIma = Make("CatChild").AddComponent<Image>();
+        cat.childSprGroup = new[] { new Sprite(), new Sprite() };
         var slow = Make("Slow").AddComponent<AniSpeedControler>();
         slow.gameObject.AddComponent<Animator>();
         var still = Make("Still").AddComponent<AniSpeedControler>();
@@ -264,7 +289,7 @@ public class DollMachineTests
         m.Do("wait 1");
         tip.SetText("more");
         Assert.Equal("more", tip.numText.text);
-        m.Do("wait 1.1");
+        m.Do("wait 2.1");
         Assert.False(tip.gameObject.activeSelf);
 
         bonus.SetBonusNum(12);
@@ -280,6 +305,10 @@ public class DollMachineTests
         Assert.True(mouse.GetComponent<Image>().enabled);
         Assert.Same(mouse.selfSprGroup[1], mouse.GetComponent<Image>().sprite);
         Assert.False(cat.GetComponent<Image>().enabled);
+        // Play stops the child animation.
+        var childFrame = cat.selfChildIma.sprite;
+        m.Do("wait 0.2");
+        Assert.Same(childFrame, cat.selfChildIma.sprite);
 
         Assert.Equal(0.2f, slow.GetComponent<Animator>().speed);
         Assert.Equal(1, still.GetComponent<Animator>().speed);
