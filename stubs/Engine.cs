@@ -124,10 +124,10 @@ namespace UnityEngine
             return m;
         }
 
-        internal static void Send(MonoBehaviour b, string message, object arg = null)
+        internal static object Send(MonoBehaviour b, string message, object arg = null)
         {
             var m = Method(b.GetType(), message);
-            if (m != null) m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
+            return m == null ? null : m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
         }
     }
 }

@@ -138,8 +138,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value = null)
         {
-            var method = Engine.Method(GetType(), methodName);
-            var routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
+            var routine = (IEnumerator)Engine.Send(this, methodName, value);
             return Engine.Start(new Coroutine { owner = this, routine = routine, name = methodName });
         }
 
