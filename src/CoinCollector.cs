@@ -21,12 +21,12 @@ public class CoinCollector : MonoBehaviour
             collectNum++;
             // The coin is destroyed 0.2 s later, so only the start of this 0.8 s shrink is seen.
             collider.transform.DOScaleX(0.2f , 0.8f);
-            StartCoroutine(DestroyCion(collider.transform));
+            StartCoroutine(DestroyCoin(collider.transform));
         }
       
         
     }
-    IEnumerator DestroyCion(Transform tr)
+    IEnumerator DestroyCoin(Transform tr)
     {
         yield return new WaitForSeconds(0.2f);
         Destroy(tr.gameObject);

@@ -30,10 +30,10 @@ public class DetectPoint : MonoBehaviour
             {
                 // Touching the floor caps the sling at its current length and scales speed to it;
                 // at length 200 against the 400 base, moveSpeed halves.
-                float origion = 400;
+                float origin = 400;
                 float target = InputControllClip.Instance.slingRectTrandform.sizeDelta.y;
                 InputControllClip.Instance.MAX_CLIP_LENGTH = target;
-                InputControllClip.Instance.moveSpeed *= target / origion;
+                InputControllClip.Instance.moveSpeed *= target / origin;
             }
         }
     }
