@@ -32,7 +32,7 @@ public class CollectBox : MonoBehaviour
         obj.transform.localEulerAngles = Vector3.zero;
         obj.transform.DOMove(collectPoint.position, 0.5f);
         obj.transform.DOScale(2f * obj.transform.localScale, 0.5f);
-        obj.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
+        obj.GetComponent<Rigidbody2D>().gravityScale = 0;
         // Started by name so it can be stopped by name; the doll is passed as the single coroutine
         // argument.
         StartCoroutine("DestroyOneSec", obj);

@@ -28,10 +28,10 @@ public class DollSpeed : MonoBehaviour
     IEnumerator SetGravity()
     {
         yield return new WaitForSeconds(2);
-        (transform.GetComponent<Rigidbody2D>()).velocity = Vector2.zero;
-        (transform.GetComponent<Rigidbody2D>()).isKinematic = true;
+        transform.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        transform.GetComponent<Rigidbody2D>().isKinematic = true;
         yield return new WaitForSeconds(1);
-        (transform.GetComponent<Rigidbody2D>()).isKinematic = false;
+        transform.GetComponent<Rigidbody2D>().isKinematic = false;
     }
 
     public void OnCollisionEnter2D(Collision2D collision)

@@ -72,8 +72,7 @@ public class MouseCoinBonus : MonoBehaviour
 
     public void SetNumSpr(GameObject target, int index)
     {
-        Image ima = target.gameObject.GetComponent<Image>();
         // index must be 0 to 9, matching the ten digit sprites.
-        ima.sprite = numSpr[index];
+        target.GetComponent<Image>().sprite = numSpr[index];
     }
 }
